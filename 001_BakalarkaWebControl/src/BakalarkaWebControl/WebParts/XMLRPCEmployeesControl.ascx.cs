@@ -73,6 +73,8 @@ namespace BakalarkaWebControl
         protected void Page_Load(object sender, EventArgs e)
         {
             IBakalarkaSample proxy2 = XmlRpcProxyGen.Create<IBakalarkaSample>();
+            if (System.Configuration.ConfigurationManager.AppSettings["XmlRpcServerUrl"] != null)
+            { proxy2.Url = System.Configuration.ConfigurationManager.AppSettings["XmlRpcServerUrl"]; }
             try
             {
                 WriteData(proxy2.GetEmployeesAll());

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="BakalarkaWebControl.XMLRPCDocumentsControl" %>
+<asp:Label ID="LbObsah" runat="server" />

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="BakalarkaWebControl.FolderListControl" %>
+<asp:Label ID="LbObsah" runat="server" />
