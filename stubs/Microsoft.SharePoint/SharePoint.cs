@@ -129,55 +129,53 @@ namespace Microsoft.SharePoint
 
     public class SPFolder
     {
-        private readonly SPWeb web;
+        internal readonly SPWeb Web;
 
-        internal SPFolder(SPWeb web, string url) { this.web = web; Url = url; }
+        internal SPFolder(SPWeb web, string url) { Web = web; Url = url; }
 
         public string Url { get; private set; }
 
         public string Name { get { return Url.Substring(Url.LastIndexOf('/') + 1); } }
 
-        public SPFolder ParentFolder { get { return new SPFolder(web, Url.Substring(0, Math.Max(Url.LastIndexOf('/'), 0))); } }
+        public SPFolder ParentFolder { get { return new SPFolder(Web, Url.Substring(0, Math.Max(Url.LastIndexOf('/'), 0))); } }
 
-        public SPFileCollection Files { get { return new SPFileCollection(this, web); } }
+        public SPFileCollection Files { get { return new SPFileCollection(this); } }
 
-        public SPFolderCollection SubFolders { get { return new SPFolderCollection(this, web); } }
+        public SPFolderCollection SubFolders { get { return new SPFolderCollection(this); } }
 
-        internal string Path { get { return System.IO.Path.Combine(web.Path, Url); } }
+        internal string Path { get { return System.IO.Path.Combine(Web.Path, Url); } }
     }
 
     public class SPFolderCollection : IEnumerable
     {
         private readonly SPFolder folder;
-        private readonly SPWeb web;
 
-        internal SPFolderCollection(SPFolder folder, SPWeb web) { this.folder = folder; this.web = web; }
+        internal SPFolderCollection(SPFolder folder) { this.folder = folder; }
 
         public int Count { get { return SPWeb.Entries(folder.Path, true).Count(); } }
 
         public IEnumerator GetEnumerator()
         {
-            return SPWeb.Entries(folder.Path, true).Select(p => web.GetFolder(folder.Url + "/" + System.IO.Path.GetFileName(p))).GetEnumerator();
+            return SPWeb.Entries(folder.Path, true).Select(p => folder.Web.GetFolder(folder.Url + "/" + System.IO.Path.GetFileName(p))).GetEnumerator();
         }
     }
 
     public class SPFileCollection : IEnumerable
     {
         private readonly SPFolder folder;
-        private readonly SPWeb web;
 
-        internal SPFileCollection(SPFolder folder, SPWeb web) { this.folder = folder; this.web = web; }
+        internal SPFileCollection(SPFolder folder) { this.folder = folder; }
 
         public int Count { get { return SPWeb.Entries(folder.Path, false).Count(); } }
 
-        public IEnumerator GetEnumerator() { return SPWeb.Entries(folder.Path, false).Select(p => new SPFile(web, p)).GetEnumerator(); }
+        public IEnumerator GetEnumerator() { return SPWeb.Entries(folder.Path, false).Select(p => new SPFile(folder.Web, p)).GetEnumerator(); }
 
         // Jako SharePoint: existující soubor ani chybějící složku nepřepíše, vyhodí výjimku
         public SPFile Add(string urlOfFile, byte[] file)
         {
             string path = System.IO.Path.Combine(folder.Path, urlOfFile);
             using (FileStream stream = new FileStream(path, FileMode.CreateNew)) { stream.Write(file, 0, file.Length); }
-            return new SPFile(web, path);
+            return new SPFile(folder.Web, path);
         }
     }
 
