@@ -23,7 +23,7 @@ namespace Microsoft.SharePoint
         public SPSite Site { get { return new SPSite(HttpContext.Current.Request.Url.GetLeftPart(UriPartial.Authority)); } }
     }
 
-    public class SPSite
+    public class SPSite : IDisposable
     {
         private readonly Uri uri;
 
@@ -34,6 +34,9 @@ namespace Microsoft.SharePoint
         public SPWebCollection AllWebs { get { return new SPWebCollection(); } }
 
         public SPWeb OpenWeb() { return new SPWeb(uri.AbsolutePath.Trim('/')); }
+
+        // Náhrada nedrží nespravované prostředky, které by SharePoint uvolnil
+        public void Dispose() { }
     }
 
     public class SPWebCollection
@@ -41,7 +44,7 @@ namespace Microsoft.SharePoint
         public SPWeb this[string name] { get { return new SPWeb(name); } }
     }
 
-    public class SPWeb
+    public class SPWeb : IDisposable
     {
         internal readonly string Name;
 
@@ -55,6 +58,8 @@ namespace Microsoft.SharePoint
         public SPListCollection Lists { get { return new SPListCollection(this); } }
 
         public SPFolder GetFolder(string strUrl) { return new SPFolder(this, strUrl.Trim('/')); }
+
+        public void Dispose() { }
 
         // Soubory knihoven webu, jejichž název obsahuje hledaný text, ve sloupcích ViewFields
         public DataTable GetSiteData(SPSiteDataQuery query)

@@ -23,17 +23,18 @@ namespace BakalarkaWebControl
 
         public FileInfo[] GetFiles(string folderUrl)
         {
-            SPWeb targetWeb = ConnectLibrary();
-
-            SPFolder targetFolder = targetWeb.GetFolder(folderUrl);
-            SPFileCollection fileCollection = targetFolder.Files;
-            
-            // Jméno autora je pouze náhradní text, objeví se místo jména u všech vyhledaných dat
-            foreach (SPFile spFile in fileCollection)
+            using (SPWeb targetWeb = ConnectLibrary())
             {
-                fileArrayList.Add(new FileInfo(spFile.Name, spFile.TimeLastModified, "Tomáš Vzor", (int)(spFile.Length / 1024), spFile.MajorVersion, spFile.ServerRelativeUrl));
+                SPFolder targetFolder = targetWeb.GetFolder(folderUrl);
+                SPFileCollection fileCollection = targetFolder.Files;
+
+                // Jméno autora je pouze náhradní text, objeví se místo jména u všech vyhledaných dat
+                foreach (SPFile spFile in fileCollection)
+                {
+                    fileArrayList.Add(new FileInfo(spFile.Name, spFile.TimeLastModified, "Tomáš Vzor", (int)(spFile.Length / 1024), spFile.MajorVersion, spFile.ServerRelativeUrl));
+                }
+                return (FileInfo[])fileArrayList.ToArray(typeof(FileInfo));
             }
-            return (FileInfo[])fileArrayList.ToArray(typeof(FileInfo));
         }
 
         protected SPSiteDataQuery GetQueryResult(string fName)
@@ -58,10 +59,10 @@ namespace BakalarkaWebControl
         {
             DataTable resultData = null;
 
-            SPWeb targetWeb = ConnectLibrary();
             SPSite targetSite = SPContext.Current.Site;
 
-            resultData = targetWeb.GetSiteData(GetQueryResult(fileName));
+            using (SPWeb targetWeb = ConnectLibrary())
+            { resultData = targetWeb.GetSiteData(GetQueryResult(fileName)); }
 
             foreach (DataRow resultRow in resultData.Rows)
             {

@@ -35,19 +35,21 @@ namespace BakalarkaWebControl
 
         public FolderInfo[] GetAllFolders()
         {
-            SPWeb targetWeb = ConnectLibrary();
-            SPListCollection lists = targetWeb.Lists;
-
-            foreach (SPList list in lists)
+            using (SPWeb targetWeb = ConnectLibrary())
             {
-                if (list.BaseTemplate.ToString() == "DocumentLibrary")
-                {
-                    folderArrayList.Add(new FolderInfo(list.Title, "/", list.RootFolder.Files.Count, list.RootFolder.Url));
-                    FindSubFolder(list.RootFolder);
-                }
-            }
+                SPListCollection lists = targetWeb.Lists;
 
-            return (FolderInfo[])folderArrayList.ToArray(typeof(FolderInfo));
+                foreach (SPList list in lists)
+                {
+                    if (list.BaseTemplate.ToString() == "DocumentLibrary")
+                    {
+                        folderArrayList.Add(new FolderInfo(list.Title, "/", list.RootFolder.Files.Count, list.RootFolder.Url));
+                        FindSubFolder(list.RootFolder);
+                    }
+                }
+
+                return (FolderInfo[])folderArrayList.ToArray(typeof(FolderInfo));
+            }
         }
     }
 }

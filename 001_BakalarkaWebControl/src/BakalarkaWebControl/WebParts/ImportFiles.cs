@@ -23,11 +23,13 @@ namespace BakalarkaWebControl
                 string webUrl = destinationPath.Remove(index);
                 string folderName = destinationPath.Substring(index + 1);
                 
-                SPSite targetSite = new SPSite(webUrl);
-                SPWeb targetWeb = targetSite.OpenWeb();
-                SPFolder targetFolder = targetWeb.GetFolder(folderName);
-                            
-                targetFolder.Files.Add(fileName, fileContents);
+                using (SPSite targetSite = new SPSite(webUrl))
+                using (SPWeb targetWeb = targetSite.OpenWeb())
+                {
+                    SPFolder targetFolder = targetWeb.GetFolder(folderName);
+
+                    targetFolder.Files.Add(fileName, fileContents);
+                }
 
                 return "Soubor byl úspěšně přidán do složky " + folderName + ".";
             }
