@@ -9,7 +9,7 @@ mkdir -p .run
 trap 'kill $(jobs -p) 2>/dev/null; wait' EXIT
 trap 'exit 0' INT TERM
 python3 stubs/xmlrpcserver/xmlrpcserver.py 8082 "${XMLRPC_FILES:-stubs/xmlrpcserver}" "${XMLRPC_CSV:-stubs/xmlrpcserver/zamestnanci.csv}" &
-fastcgi-mono-server4 /applications=/:"$PWD/002_AppCode/src/BakalarkaWebService" /socket=tcp:127.0.0.1:9000 &
+fastcgi-mono-server4 /applications=/:"$PWD/src/BakalarkaWebService" /socket=tcp:127.0.0.1:9000 &
 nginx -p "$PWD/" -e stderr -c nginx.conf &
 echo "Web: http://127.0.0.1:8080/Default.aspx, služba: http://127.0.0.1:8080/BakalarkaWebServices.asmx"
 wait

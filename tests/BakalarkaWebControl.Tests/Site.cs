@@ -21,7 +21,7 @@ namespace BakalarkaWebControl.Tests
         {
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "start.sh"))) { root = Path.GetDirectoryName(root.TrimEnd('/')); }
-            libraryPath = Path.Combine(root, "002_AppCode/src/BakalarkaWebService/App_Data/SiteCollection/knihovna", Library);
+            libraryPath = Path.Combine(root, "src/BakalarkaWebService/App_Data/SiteCollection/knihovna", Library);
             Directory.CreateDirectory(Path.Combine(libraryPath, "Forms"));
             Directory.CreateDirectory(Path.Combine(libraryPath, "Prijem"));
             Directory.CreateDirectory(Path.Combine(libraryPath, "Smlouvy"));
