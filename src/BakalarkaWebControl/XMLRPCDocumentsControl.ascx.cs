@@ -66,12 +66,12 @@ namespace BakalarkaWebControl
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            IBakalarkaSample proxy2 = XmlRpcProxyGen.Create<IBakalarkaSample>();
+            IBakalarkaSample proxy = XmlRpcProxyGen.Create<IBakalarkaSample>();
             if (System.Configuration.ConfigurationManager.AppSettings["XmlRpcServerUrl"] != null)
-            { proxy2.Url = System.Configuration.ConfigurationManager.AppSettings["XmlRpcServerUrl"]; }
+            { proxy.Url = System.Configuration.ConfigurationManager.AppSettings["XmlRpcServerUrl"]; }
             try
             {
-                WriteData(proxy2.GetFilesAll());
+                WriteData(proxy.GetFilesAll());
             }
             catch (Exception ex)
             {
